@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,6 +37,22 @@ public class DungeonTests
         RoomScript room = Object.Instantiate(manager.roomPrefab, new Vector3(x, y), Quaternion.identity).GetComponent<RoomScript>();
         room.size = size;
         return room;
+    }
+
+    static string TestsFolder([CallerFilePath] string path = "")
+    {
+        return Path.GetDirectoryName(path);
+    }
+
+    // The editor attaches a script only from the file named after its class.
+    [Fact]
+    public void EachScriptStandsInTheFileOfItsClassName()
+    {
+        string assets = Path.Combine(TestsFolder(), "..", "src", "Assets");
+        foreach (System.Type script in typeof(RoomScript).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour))))
+        {
+            Assert.True(File.Exists(Path.Combine(assets, script.Name + ".cs")), script.Name);
+        }
     }
 
     [Fact]
