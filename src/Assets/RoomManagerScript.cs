@@ -50,7 +50,7 @@ public class RoomManagerScript : MonoBehaviour
         StartCoroutine("SpawnRoom");
 
         if (spawnRooms)
-            StartCoroutine("ShitRooms");
+            StartCoroutine("ScatterRooms");
     }
 
     private void Update()
@@ -98,7 +98,7 @@ public class RoomManagerScript : MonoBehaviour
         StopCoroutine("HallwayMaker");
     }
 
-    IEnumerator ShitRooms()
+    IEnumerator ScatterRooms()
     {
         for(int i = 0; i < amountToLoop; i++)
         {
@@ -112,7 +112,7 @@ public class RoomManagerScript : MonoBehaviour
         }
 
         doneSpawning = true;
-        StopCoroutine("ShitRooms");
+        StopCoroutine("ScatterRooms");
     }
 
     IEnumerator SpawnRoom()
