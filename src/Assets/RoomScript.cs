@@ -160,39 +160,37 @@ public class RoomScript : MonoBehaviour
 
                 if (!rmS.horizontalConnect.Contains(connectionPoss) && !rmS.horizontalConnect.Contains(connectionPoss2))
                 {
-                    RoomScript testScript = coll[closestObj].GetComponent<RoomScript>();
+                    RoomScript matchRoom = coll[closestObj].GetComponent<RoomScript>();
 
 
-                    int maxWidth = (int)Mathf.Min(coll[closestObj].transform.position.x + testScript.size / 2, this.transform.position.x + size / 2);
-                    int minWidth = (int)Mathf.Max(coll[closestObj].transform.position.x - testScript.size / 2, this.transform.position.x - size / 2);
+                    int maxWidth = (int)Mathf.Min(coll[closestObj].transform.position.x + matchRoom.size / 2, this.transform.position.x + size / 2);
+                    int minWidth = (int)Mathf.Max(coll[closestObj].transform.position.x - matchRoom.size / 2, this.transform.position.x - size / 2);
 
                     if (maxWidth > minWidth)
                     {
                         rmS.horizontalConnect.Add(connectionPoss);
-                        GameObject han;
+                        GameObject hallway;
                         Vector2 start, end;
-                        if (this.transform.position.y < testScript.transform.position.y)
+                        if (this.transform.position.y < matchRoom.transform.position.y)
                         {
                             float ln = Mathf.RoundToInt(Random.Range(minWidth, maxWidth)) + .5f;
-                            Vector3 whatthefuck = new Vector3(ln, 0);
-                            han = Instantiate(hallwayPref, whatthefuck, Quaternion.identity);
+                            hallway = Instantiate(hallwayPref, new Vector3(ln, 0), Quaternion.identity);
                             start = new Vector2(ln, transform.position.y + size / 2);
-                            end = new Vector2(ln, testScript.transform.position.y - testScript.size / 2);
+                            end = new Vector2(ln, matchRoom.transform.position.y - matchRoom.size / 2);
                             name += "Hey";
                         }
                         else
                         {
                             float ln = Mathf.RoundToInt(Random.Range(minWidth, maxWidth)) + .5f;
-                            Vector3 whatthefuck = new Vector3(ln, 0);
-                            han = Instantiate(hallwayPref, whatthefuck, Quaternion.identity);
-                            start = new Vector2(ln, Mathf.CeilToInt(testScript.transform.position.y + testScript.size / 2 ));
+                            hallway = Instantiate(hallwayPref, new Vector3(ln, 0), Quaternion.identity);
+                            start = new Vector2(ln, Mathf.CeilToInt(matchRoom.transform.position.y + matchRoom.size / 2 ));
                             end = new Vector2(ln, transform.position.y - size / 2);
                             name += "No Hey";
                         }
 
-                        han.GetComponent<HallwayScript>().startPos = start;
-                        han.GetComponent<HallwayScript>().endPos = end;
-                        han.GetComponent<HallwayScript>().verticalHallway = true;
+                        hallway.GetComponent<HallwayScript>().startPos = start;
+                        hallway.GetComponent<HallwayScript>().endPos = end;
+                        hallway.GetComponent<HallwayScript>().verticalHallway = true;
                     }
                     else
                     {
@@ -270,37 +268,35 @@ public class RoomScript : MonoBehaviour
 
             if (!rmS.horizontalConnect.Contains(connectionPoss) && !rmS.horizontalConnect.Contains(connectionPoss2))
             {
-                RoomScript testScript = coll[closestObjX].GetComponent<RoomScript>();
+                RoomScript matchRoom = coll[closestObjX].GetComponent<RoomScript>();
 
 
-                int maxHeight = (int)Mathf.Min(coll[closestObjX].transform.position.y + testScript.size/2, transform.position.y + size/2);
-                int minHeight = (int)Mathf.Max(coll[closestObjX].transform.position.y - testScript.size/2, transform.position.y - size/2);
+                int maxHeight = (int)Mathf.Min(coll[closestObjX].transform.position.y + matchRoom.size/2, transform.position.y + size/2);
+                int minHeight = (int)Mathf.Max(coll[closestObjX].transform.position.y - matchRoom.size/2, transform.position.y - size/2);
 
                 if (maxHeight > minHeight)
                 {
-                    GameObject han;
+                    GameObject hallway;
                     Vector2 start, end;
-                    if (this.transform.position.x < testScript.transform.position.x)
+                    if (this.transform.position.x < matchRoom.transform.position.x)
                     {
                         float ln = Mathf.RoundToInt(Random.Range(minHeight, maxHeight)) + .5f;
-                        Vector3 whatthefuck = new Vector3(0, ln);
-                        han = Instantiate(hallwayPref, whatthefuck, Quaternion.identity);
+                        hallway = Instantiate(hallwayPref, new Vector3(0, ln), Quaternion.identity);
                         start = new Vector2(transform.position.x + size/2, ln);
-                        end = new Vector2(testScript.transform.position.x - testScript.size/2, ln);
+                        end = new Vector2(matchRoom.transform.position.x - matchRoom.size/2, ln);
                         name += "Hey";
                     }
                     else
                     {
                         float ln = Mathf.RoundToInt(Random.Range(minHeight, maxHeight)) + .5f;
-                        Vector3 whatthefuck = new Vector3(0, ln);
-                        han = Instantiate(hallwayPref, whatthefuck, Quaternion.identity);
-                        start = new Vector2(Mathf.CeilToInt((testScript.transform.position.x + testScript.size / 2)), ln);
+                        hallway = Instantiate(hallwayPref, new Vector3(0, ln), Quaternion.identity);
+                        start = new Vector2(Mathf.CeilToInt((matchRoom.transform.position.x + matchRoom.size / 2)), ln);
                         end = new Vector2(transform.position.x - size/2, ln);
                         name += "No Hey";
                     }
 
-                    han.GetComponent<HallwayScript>().startPos = start;
-                    han.GetComponent<HallwayScript>().endPos = end;
+                    hallway.GetComponent<HallwayScript>().startPos = start;
+                    hallway.GetComponent<HallwayScript>().endPos = end;
 
                     rmS.horizontalConnect.Add(connectionPoss);
                 }
