@@ -46,7 +46,7 @@ public class HallwayScript : MonoBehaviour
         }
         if (!destroyedWalls && verticalHallway)
         {
-            Collider2D[] walls = Physics2D.OverlapBoxAll(trans.position, new Vector3(Mathf.Abs(0.7f), endPos.y - startPos.y), 0);
+            Collider2D[] walls = Physics2D.OverlapBoxAll(trans.position, new Vector3(0.7f, endPos.y - startPos.y), 0);
             for (int i = 0; i < walls.Length; i++)
             {
                 if (walls[i].tag == "WallObject" || walls[i].gameObject.name == "Wall(Clone)")
@@ -62,8 +62,6 @@ public class HallwayScript : MonoBehaviour
 
     private void SpawnHorizontalHallwayWalls()
     {
-        float diffX = Mathf.Abs(startPos.x - endPos.x);
-
         for (int i = (int)startPos.x; i < endPos.x - 2; i++)
         {
             if (Physics2D.OverlapBoxAll(new Vector2(i + 1.5f, endPos.y + 1), new Vector2(0.3f, 0.3f), 0, 6).Length < 1)
@@ -76,8 +74,6 @@ public class HallwayScript : MonoBehaviour
 
     private void SpawnVerticalHallwayWalls()
     {
-        float diffY = Mathf.Abs(startPos.y - endPos.y);
-
         for (int i = (int)startPos.y; i < endPos.y - 2; i++)
         {
             if (Physics2D.OverlapBoxAll(new Vector2(endPos.x + 1, i + 1.5f), new Vector2(0.3f, 0.3f), 0, 6).Length < 1)
