@@ -45,7 +45,7 @@ public class RoomManagerScript : MonoBehaviour
         roomSpawnPoint.x = x / 2;
         roomSpawnPoint.y = y / 2;
 
-        roomSize = Random.Range(4, 6);
+        roomSize = Random.Range(smallestRoomSize, largestRoomSize);
 
         StartCoroutine("SpawnRoom");
 
@@ -85,8 +85,6 @@ public class RoomManagerScript : MonoBehaviour
             rooms[i].GetComponent<RoomScript>().spawningVertical = true;
             yield return new WaitForSeconds(0.1f);
         }
-
-        StopCoroutine("VerticalHallwayCoordinator");
 
         StopCoroutine("VerticalHallwayCoordinator");
     }
